@@ -1,0 +1,7 @@
+namespace IXVEVO.TouchpointAnalyticsClient.Commons.Objects
+{
+    public class SmartDiskAttributes
+    {
+        public string DriveType { get; set; }
+    }
+}
