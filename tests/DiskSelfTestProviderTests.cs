@@ -48,6 +48,40 @@ namespace IXVEVO.TouchpointAnalyticsClient.Tests
             Assert.Equal(new DiskSelfTestDataClass { DriveSN = "S3Z9NB0K123456", TestType = 2, PowerOnHour = 8812, Checkpoint = 3, FailLBA = 1048576, Status = 7, Percent = 90 }, collected[1]);
         }
 
+        [Theory]
+        [InlineData("not a signed program")]
+        [InlineData(null)]
+        public void UnsignedOrMissingUtilityCollectsNothing(string utility)
+        {
+            Collect(0, WindowsEventCodes.DiskSelfTestNoSignedExeFound, Exe, utility);
+        }
+
+        [Theory]
+        [InlineData(0, WindowsEventCodes.DiskSelfTestConfigError, Config, "{'providers': {'DiskSelfTest': {'ignoredStatus': []}}}")]
+        [InlineData(2, null, Config, "{'providers': {'DiskSelfTest': {'ignoredStatus': [15], 'onlySupportedDisks': false}}}", Wmi, Nvme)]
+        [InlineData(0, null, Config, "{'providers': {'DiskSelfTest': {'ignoredStatus': [15]}}}", Wmi, Nvme)]
+        public void SettingsDecideWhatRuns(int count, WindowsEventCodes? code, params string[] files)
+        {
+            Collect(count, code, files);
+        }
+
+        [Theory]
+        [InlineData(null, Wmi, Nvme)]
+        [InlineData(null, "AdditionalData/DiskCheck/SmartDiskAttributes.json", "{'0': {'DriveType': 'SSD'}}")]
+        [InlineData(WindowsEventCodes.DiskSelfTestWmiCriticalError, Wmi, null)]
+        public void UnsupportedOrUnreadableDisksStopTheCollection(WindowsEventCodes? code, params string[] files)
+        {
+            Collect(0, code, files);
+        }
+
+        [Theory]
+        [InlineData(null)]
+        [InlineData("WD-WCC4N1234567,1,12034\n")]
+        public void UtilityFailureOrBadLineCollectsNothing(string log)
+        {
+            Collect(0, WindowsEventCodes.DiskSelfTestConfigError, Log, log);
+        }
+
         // files: pairs of a path and its new content, null to delete it.
         private void Collect(int count, WindowsEventCodes? code, params string[] files)
         {
