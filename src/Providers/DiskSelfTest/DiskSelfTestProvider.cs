@@ -42,7 +42,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.DiskSelfTest
 
         protected virtual HashSet<DiskSelfTestAttributes> LoadDiskAttributes(string dataFolderPath, string executableFolderPath)
         {
-            return EtdSmartCmdUtils.GetData(AdditionalDataFolder, ProviderDataSourceFolder);
+            return EtdSmartCmdUtils.GetData(dataFolderPath, executableFolderPath);
         }
 
         protected virtual bool ExecutableIsSigned(string executablePath)
