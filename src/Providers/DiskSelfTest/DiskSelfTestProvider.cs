@@ -30,7 +30,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.DiskSelfTest
         /// Keeps only disks whose Status is absent from ignoredStatus; an empty input set yields an
         /// empty set.
         /// </summary>
-        private HashSet<DiskSelfTestAttributes> LoadFilteredDiskAttributes(HashSet<DiskSelfTestAttributes> disks, List<int> ignoredStatus)
+        private HashSet<DiskSelfTestAttributes> FilterDiskAttributes(HashSet<DiskSelfTestAttributes> disks, List<int> ignoredStatus)
         {
             HashSet<DiskSelfTestAttributes> filteredDisks = new HashSet<DiskSelfTestAttributes>();
             foreach (DiskSelfTestAttributes disk in disks)
@@ -105,7 +105,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.DiskSelfTest
 
             // DateTime.Now is evaluated once per record in local time, so records from one run can
             // differ slightly in timestamp.
-            List<DiskSelfTestDataClass> diskSelfTestDataClasses = LoadFilteredDiskAttributes(disks, ignoredStatus)
+            List<DiskSelfTestDataClass> diskSelfTestDataClasses = FilterDiskAttributes(disks, ignoredStatus)
             .ToList().ConvertAll(data =>
                 new DiskSelfTestDataClass
                 {
